@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class ClearPersistentData : MonoBehaviour
+{
+
+	public ClearPersistentData()
+	{
+		
+	}
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	/// <summary>
+	/// Wipes every PlayerPrefs key, resets the in-memory single-player info, then recolours the
+	/// ship buttons from the options as they now stand.
+	/// </summary>
+	public void ClearData(){
+		PlayerPrefs.DeleteAll ();
+		GameObject.FindWithTag ("SP_Info").GetComponent<SP_Info> ().ClearData ();
+		ButtonShipSelectHelper bssh;
+		foreach (ButtonShipSelectHelper thing in FindObjectsOfType(typeof(ButtonShipSelectHelper)))
+		{
+			bssh = (ButtonShipSelectHelper)thing;
+			bssh.ColorBySelection();
+		}
+	}
+}
