@@ -46,9 +46,10 @@ public class Client : MonoBehaviour {
 
     }
     /// <summary>
-    /// Every call makes a new panel, and the old reference is overwritten without being destroyed.
+    /// Makes the lobby panel once; a later call keeps the one already made.
     /// </summary>
     private void CreateLobby(){
+        if (clientLobbyPanel_GO != null) return;
         GameCanvas_GO = GameObject.FindWithTag("MainCanvas");
         clientLobbyPanel_GO = (GameObject)Instantiate(Resources.Load("Prefabs/Panels/ClientLobbyPanel"));
         clientLobbyPanel_GO.transform.SetParent(GameCanvas_GO.transform, false);

@@ -61,6 +61,7 @@ public class Client_1 : MonoBehaviour {
                 GameObject slist_buttonGO = (GameObject)Instantiate(Resources.Load("Prefabs/Panels/ConnectToServerButton"));
                 slist_buttonGO.transform.SetParent(slist_tGO.transform, false);
                 slist_buttonGO.GetComponentInChildren<Text>().text = s + " " + ips;
+                slist_buttonGO.GetComponent<Button>().onClick.AddListener(() => ConnectTo(thishd));
             }
         }
     }
@@ -86,8 +87,7 @@ public class Client_1 : MonoBehaviour {
     
     public void OnConnectedToServer()
     {
-        // Sends only the ship number, unlike Client, which also sends the username.
-        networkView.RPC("PlayerShipIdentify", RPCMode.Server, GameObject.FindWithTag("Options").GetComponent<Options>().GetShip1());
+        networkView.RPC("PlayerShipIdentify", RPCMode.Server, GameObject.FindWithTag("Options").GetComponent<Options>().GetMPUsername(), GameObject.FindWithTag("Options").GetComponent<Options>().GetShip1());
     }
     public void ConnectedTransition()
     {
@@ -96,9 +96,7 @@ public class Client_1 : MonoBehaviour {
 
     }
     private void CreateLobby(){
-        GameCanvas_GO = GameObject.FindWithTag("MainCanvas");
-        clientLobbyPanel_GO = (GameObject)Instantiate(Resources.Load("Prefabs/Panels/ClientLobbyPanel"));
-        clientLobbyPanel_GO.transform.SetParent(GameCanvas_GO.transform, false);
+        GetComponent<Client>().ConnectedTransition();
     }
     private void DeactivateServerList()
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class Server : MonoBehaviour 
+public partial class Server : MonoBehaviour 
 {
 	/// <summary>
 	/// Keyed by NetworkPlayer.ToString(); the host's own entry is added in Start.
@@ -45,6 +45,7 @@ public class Server : MonoBehaviour
 			GameCanvas_GO = GameObject.FindWithTag("MainCanvas");
 			ServerLobbyPanel_GO = (GameObject)Instantiate( Resources.Load("Prefabs/Panels/ServerLobbyPanel"));
 			ServerLobbyPanel_GO.transform.SetParent(GameCanvas_GO.transform, false);
+			MasterServer.RegisterHost("GunRocketGameType", "Test Server", "this is a comment or whatever");
 		}
 		return nce;
 	}
@@ -120,6 +121,7 @@ public class Server : MonoBehaviour
 	public void QuitMP ()
 	{
 		DestroyLobby ();
+		EndServer();
 		Network.Disconnect();
 	}
 
