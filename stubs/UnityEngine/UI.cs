@@ -32,6 +32,7 @@ namespace UnityEngine.Events
                 object[] args = p.args != null && p.args.Length > 0 ? p.args : hasDynamic ? new[] { dynamicArg } : new object[0];
                 MethodInfo m = p.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .FirstOrDefault(x => x.Name == p.method && x.GetParameters().Length == args.Length);
+                if (m == null && hasDynamic && args.Length == 1) { args = new object[0]; m = p.target.GetType().GetMethod(p.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null); }
                 if (m == null) { Debug.LogError("Missing method " + p.method + " on " + p.target); continue; }
                 var call = p.target;
                 Engine.Guard(() => m.Invoke(call, args));
