@@ -150,8 +150,8 @@ public static class Scenes
         planet.With<CircleCollider2D>(c => c.radius = 2f);
         planet.With<SpinRB2D>(s => s.angularVelocity = 20);
 
-        var portal = Obj("Portal", null, "WinTrigger", 0, 12);
-        portal.With<CircleCollider2D>(c => { c.radius = 1.5f; c.isTrigger = true; });
+        var portal = Obj("Portal", null, "WinTrigger", 4, 12);
+        portal.With<CircleCollider2D>(c => { c.radius = 2f; c.isTrigger = true; });
         portal.AddComponent<PortalMissionSuccess>();
         portal.With<RotateOscillateZ>();
 

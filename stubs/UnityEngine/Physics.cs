@@ -144,10 +144,12 @@ namespace UnityEngine
                 if (!g.activeInHierarchy) continue;
                 foreach (Rigidbody2D rb in g.components.OfType<Rigidbody2D>().ToList())
                 {
-                    if (rb.isKinematic) { rb.force = Vector2.zero; continue; }
+                    if (!rb.isKinematic)
+                    {
                     rb.velocity += (rb.force / rb.mass + gravity * rb.gravityScale) * dt;
                     rb.velocity *= 1f / (1f + rb.drag * dt);
                     rb.angularVelocity *= 1f / (1f + rb.angularDrag * dt);
+                    }
                     rb.force = Vector2.zero;
                     rb.position += rb.velocity * dt;
                     if (!rb.fixedAngle) rb.rotation += rb.angularVelocity * dt;
