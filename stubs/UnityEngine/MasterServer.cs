@@ -57,7 +57,7 @@ namespace UnityEngine
             if (t == null) { Debug.LogWarning("Master server at " + ipAddress + ":" + port + " can't be reached"); return; }
             registration = t;
             regWriter = new StreamWriter(t.GetStream()) { AutoFlush = true, NewLine = "\n" };
-            regWriter.WriteLine(string.Join("\t", "REG", Clean(gameTypeName), Clean(gameName), Clean(comment), Network.player.port, 32, Network.connections.Length + 1));
+            regWriter.WriteLine(string.Join("\t", "REG", Clean(gameTypeName), Clean(gameName), Clean(comment), Network.player.port, Network.maxConnections + 1, Network.connections.Length + 1));
         }
 
         internal static void PlayersChanged(int clients)

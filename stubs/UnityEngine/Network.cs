@@ -124,7 +124,7 @@ namespace UnityEngine
         static readonly Queue<Action> notices = new Queue<Action>();
         static readonly List<byte[]> buffered = new List<byte[]>();
         static readonly Dictionary<int, bool> sendingEnabled = new Dictionary<int, bool>();
-        static int myId, nextClientId, nextViewId, maxConnections, listenPort, levelPrefix;
+        internal static int myId, nextClientId, nextViewId, maxConnections, listenPort, levelPrefix;
         static bool server, client, connecting;
         public static bool isMessageQueueRunning = true;
         public static int sendRate = 10;
@@ -138,7 +138,7 @@ namespace UnityEngine
         }
         internal static (string, int) AddressOf(int id)
         {
-            if (id == myId) return ("127.0.0.1", server ? listenPort : conns.Count > 0 ? ((IPEndPoint)conns[0].tcp.Client.LocalEndPoint).Port : 0);
+            if (id == myId && !connecting) return ("127.0.0.1", server ? listenPort : conns.Count > 0 ? ((IPEndPoint)conns[0].tcp.Client.LocalEndPoint).Port : 0);
             lock (conns) { Conn c = conns.FirstOrDefault(x => x.id == id); return c != null ? (c.ip, c.port) : ("", 0); }
         }
         public static bool HavePublicAddress() { return false; }
