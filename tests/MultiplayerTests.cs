@@ -1,21 +1,40 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Multiplayer jobs between this test (hosting) and a second host-program process that joins.</summary>
 public class MultiplayerTests
 {
-    static Process Peer(string script)
+    /// <summary>A second game process fed the given commands; what it prints is kept.</summary>
+    sealed class Peer : IDisposable
     {
-        var p = new Process { StartInfo = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
-            { RedirectStandardInput = true, RedirectStandardOutput = false, UseShellExecute = false } };
-        p.StartInfo.Environment["UNITY_PERSISTENT_DATA_PATH"] = Play.DataDir + "-peer";
-        p.Start();
-        p.StandardInput.Write(script);
-        p.StandardInput.Close();
-        return p;
+        readonly Process p;
+        readonly StringBuilder printed = new StringBuilder();
+
+        public Peer(string script, bool stayOpen = false)
+        {
+            p = new Process { StartInfo = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
+                { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false } };
+            p.StartInfo.Environment["UNITY_PERSISTENT_DATA_PATH"] = Play.DataDir + "-peer";
+            p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (printed) printed.AppendLine(e.Data); };
+            p.Start();
+            p.BeginOutputReadLine();
+            Say(script);
+            if (!stayOpen) p.StandardInput.Close();
+        }
+
+        public void Say(string lines) { p.StandardInput.Write(lines); p.StandardInput.Flush(); }
+
+        public string Printed { get { lock (printed) return printed.ToString(); } }
+
+        public void Dispose()
+        {
+            try { p.StandardInput.Close(); } catch (Exception) { }
+            if (!p.WaitForExit(20000)) p.Kill();
+        }
     }
 
     static bool RunUntil(Func<bool> done, int seconds = 20)
@@ -25,17 +44,41 @@ public class MultiplayerTests
         return false;
     }
 
-    [Fact]
-    public void AJoinedPeerIsListedPlaysTheChosenArenaAndIsDroppedWhenItLeaves()
+    static void Host()
     {
         Play.Start();
         Play.Click("MultiplayerButton");
         Play.Click("LANButton", 4);
         Play.Click("HostButton");
         Assert.True(Network.isServer);
+    }
+
+    const string JoinByAddress = "click MultiplayerButton\nclick LANButton\nwait 5\ntype IPInputText 127.0.0.1\nclick JoinButton\n";
+
+    static NetworkRocket[] StartMatch(int ships)
+    {
+        Play.Click("StartMatchButton");
+        Assert.True(RunUntil(() => GameObject.FindObjectsOfType<NetworkRocket>().Length == ships));
+        Assert.True(RunUntil(() => Time.timeScale == 1));
+        return GameObject.FindObjectsOfType<NetworkRocket>();
+    }
+
+    /// <summary>The host turns its ship away from the planet and thrusts until the round is over.</summary>
+    static string FlyOutUntilRoundOver()
+    {
+        Input.SetButton("RotLeft1", true); Engine.Run(50); Input.SetButton("RotLeft1", false);
+        Input.SetButton("Thrust1", true);
+        Assert.True(RunUntil(() => Play.Text("WinnerText") != null));
+        Input.SetButton("Thrust1", false);
+        return Play.Text("WinnerText");
+    }
+
+    [Fact]
+    public void AJoinedPeerIsListedPlaysTheChosenArenaAndIsDroppedWhenItLeaves()
+    {
+        Host();
         Assert.Equal("Sumo", Play.Text("LevelName"));
-        Process peer = Peer("click MultiplayerButton\nclick LANButton\nwait 5\ntype IPInputText 127.0.0.1\nclick JoinButton\nwait 600\n");
-        try
+        using (new Peer(JoinByAddress + "wait 600\n"))
         {
             Assert.True(RunUntil(() => Play.Text("PlayerList").Contains("NUM 1")));
             Play.Click("NextLevelButton");
@@ -44,7 +87,60 @@ public class MultiplayerTests
             Assert.True(RunUntil(() => Application.loadedLevelName == "mp_arena" && GameObject.FindObjectsOfType<NetworkRocket>().Length == 2));
             Assert.True(RunUntil(() => Network.connections.Length == 0, 30));
         }
-        finally { if (!peer.WaitForExit(20000)) peer.Kill(); }
+    }
+
+    [Fact]
+    public void APeerJoinsFromTheServerListAndTurnsOnlyItsOwnShip()
+    {
+        Host();
+        using (var peer = new Peer("click MultiplayerButton\nclick LANButton\nclick BrowseServersButton\nwait 100\nclick RefreshServersButton\nwait 5\nclick ConnectToServerButton(Clone)\n", true))
+        {
+            Assert.True(RunUntil(() => Play.Text("PlayerList").Contains("CPT Rocket Pilot\nNUM 1")));
+            Assert.Contains("ConnectToServerButton(Clone)/Text: Test Server 1 / 4 [127.0.0.1:25002 ]", peer.Printed);
+            NetworkRocket[] ships = StartMatch(2);
+            NetworkRocket mine = ships.Single(s => s.isMine()), theirs = ships.Single(s => !s.isMine());
+            float myTurn = mine.GetRB().rotation, theirTurn = theirs.GetRB().rotation;
+            peer.Say("hold RotLeft1\n");
+            Assert.True(RunUntil(() => Math.Abs(theirs.GetRB().rotation - theirTurn) > 45, 30));
+            Assert.Equal(myTurn, mine.GetRB().rotation);
+        }
+    }
+
+    [Fact]
+    public void TheLastShipInTheSafeSpaceWinsOnEveryPeerThenTheLobbyAndTheQuitPanelLeadOut()
+    {
+        Host();
+        using (var peer = new Peer(JoinByAddress, true))
+        {
+            Assert.True(RunUntil(() => Play.Text("PlayerList").Contains("NUM 1")));
+            StartMatch(2);
+            Assert.Equal("The Winner is:\n1 : Rocket Pilot", FlyOutUntilRoundOver());
+            peer.Say("wait 20\n");
+            Assert.True(RunUntil(() => peer.Printed.Contains("WinnerText: The Winner is: | 1 : Rocket Pilot")));
+
+            Play.Click("BackToLobbyButton");
+            Assert.Null(Play.Text("WinnerText"));
+            Assert.Equal("Sumo", Play.Text("LevelName"));
+
+            Play.Key(KeyCode.Escape);
+            Assert.NotNull(Play.Find<ExitMPButton>("ExitMPButton"));
+            Play.Key(KeyCode.Escape);
+            Assert.Null(Play.Find<ExitMPButton>("ExitMPButton"));
+            Play.Key(KeyCode.Escape);
+            Play.Click("ExitMPButton");
+            Assert.Equal("main_menu", Application.loadedLevelName);
+            Assert.False(Network.isServer);
+            peer.Say("wait 20\n");
+            Assert.True(RunUntil(() => peer.Printed.Split("== scene: main_menu").Length == 3));
+        }
+    }
+
+    [Fact]
+    public void WhenNobodyIsLeftNobodyWins()
+    {
+        Host();
+        StartMatch(1);
+        Assert.Equal("The Winner is:\nNobody - everyone loses!", FlyOutUntilRoundOver());
     }
 
     [Fact]
