@@ -144,7 +144,7 @@ public class MultiplayerTests
     }
 
     [Fact]
-    public void ABadServerPortOpensTheFailurePanelAndItsButtonClosesIt()
+    public void ABadPortOrARefusedJoinOpensTheFailurePanelAndItsButtonClosesIt()
     {
         Play.Start();
         Play.Click("MultiplayerButton");
@@ -152,8 +152,14 @@ public class MultiplayerTests
         Play.Find<UnityEngine.UI.Text>("ServerPortInputText").text = "port";
         Play.Click("HostButton");
         Assert.False(Network.isServer);
-        Assert.NotNull(Play.Find<ConnectionFailurePanel>("ConnectionFailurePanel(Clone)"));
+        Assert.Equal("IncorrectParameters", Play.Text("ErrorText"));
         Play.Click("CloseFailureButton");
         Assert.Null(Play.Find<ConnectionFailurePanel>("ConnectionFailurePanel(Clone)"));
+
+        Play.Find<UnityEngine.UI.Text>("IPInputText").text = "127.0.0.1";
+        Play.Find<UnityEngine.UI.Text>("PortInputText").text = "1";
+        Play.Click("JoinButton");
+        Assert.False(Network.isClient);
+        Assert.Equal("ConnectionFailed", Play.Text("ErrorText"));
     }
 }
