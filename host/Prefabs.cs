@@ -123,7 +123,7 @@ public static class Prefabs
         {
             var g = Ui("ServerLobbyPanel", null);
             Label("Title", g.transform, "Server Lobby");
-            Ui("PlayerList", g.transform).AddComponent<Text>(); g.transform.Find("PlayerList").gameObject.AddComponent<MakeTextListPlayers_Server>();
+            Label("PlayerList", g.transform).gameObject.AddComponent<MakeTextListPlayers_Server>();
             var sel = Ui("LevelSelect", g.transform);
             var lvl = Label("LevelName", sel.transform);
             var nls = sel.With<NetworkLevelSelect>(n => n.LevelText = lvl);
@@ -131,10 +131,7 @@ public static class Prefabs
             Btn("NextLevelButton", sel.transform, nls, "IncLevel");
             var start = Btn("StartMatchButton", g.transform);
             start.onClick.AddPersistentListener(start.gameObject.AddComponent<ServerStartMatchButton>(), "StartMatch");
-            ShipButtons(g.transform);
-            Btn("ExitButton", g.transform).gameObject.AddComponent<ExitMPButton>();
-            Label("MyIP", g.transform).gameObject.AddComponent<SetTextToIP>();
-            Label("MyPort", g.transform).gameObject.AddComponent<SetTextToPort>();
+            LobbyButtonsAndAddress<SetTextToIP, SetTextToPort>(g.transform, "MyIP", "MyPort");
             return g;
         });
         Resources.Register("Prefabs/Panels/ClientLobbyPanel", () =>
@@ -144,10 +141,7 @@ public static class Prefabs
             Label("PlayerList", g.transform).gameObject.AddComponent<MakeTextListPlayers_Client>();
             var lvl = Label("LevelName", g.transform);
             lvl.gameObject.With<NetworkKeepStageUpdated>(n => n.LevelText = lvl);
-            ShipButtons(g.transform);
-            Btn("ExitButton", g.transform).gameObject.AddComponent<ExitMPButton>();
-            Label("HostIP", g.transform).gameObject.AddComponent<SetTextToHostIP>();
-            Label("HostPort", g.transform).gameObject.AddComponent<SetTextToHostPort>();
+            LobbyButtonsAndAddress<SetTextToHostIP, SetTextToHostPort>(g.transform, "HostIP", "HostPort");
             return g;
         });
         Resources.Register("Prefabs/Panels/ConnectionFailurePanel", () =>
@@ -193,12 +187,16 @@ public static class Prefabs
         });
     }
 
-    static void ShipButtons(Transform parent)
+    /// <summary>What both lobbies hold below the level name: ship buttons, exit, and an address.</summary>
+    static void LobbyButtonsAndAddress<TIp, TPort>(Transform parent, string ipName, string portName) where TIp : Component where TPort : Component
     {
         for (int i = 1; i <= 6; i++)
         {
             var b = Btn("Ship" + i + "Button", parent);
             b.onClick.AddPersistentListener(b.gameObject.AddComponent<MP_SetShipButton>(), "SetShipByInt", i);
         }
+        Btn("ExitButton", parent).gameObject.AddComponent<ExitMPButton>();
+        Label(ipName, parent).gameObject.AddComponent<TIp>();
+        Label(portName, parent).gameObject.AddComponent<TPort>();
     }
 }
