@@ -83,8 +83,8 @@ public class MultiplayerTests
             Assert.True(RunUntil(() => Play.Text("PlayerList").Contains("NUM 1")));
             Play.Click("NextLevelButton");
             Assert.Equal("Arena", Play.Text("LevelName"));
-            Play.Click("StartMatchButton");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "mp_arena" && GameObject.FindObjectsOfType<NetworkRocket>().Length == 2));
+            StartMatch(2);
+            Assert.Equal("mp_arena", Application.loadedLevelName);
             Assert.True(RunUntil(() => Network.connections.Length == 0, 30));
         }
     }

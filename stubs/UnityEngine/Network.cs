@@ -124,7 +124,8 @@ namespace UnityEngine
         static readonly Queue<Action> notices = new Queue<Action>();
         static readonly List<byte[]> buffered = new List<byte[]>();
         static readonly Dictionary<int, bool> sendingEnabled = new Dictionary<int, bool>();
-        internal static int myId, nextClientId, nextViewId, maxConnections, listenPort, levelPrefix;
+        static int myId, nextClientId, nextViewId, listenPort, levelPrefix;
+        internal static int maxConnections;
         static bool server, client, connecting;
         public static bool isMessageQueueRunning = true;
         public static int sendRate = 10;
