@@ -14,24 +14,24 @@ public class TextMeshSetTotalFuel : MonoBehaviour {
         {
             for (int i = 0; i < spi.GetNumCampaigns(); i++)
             {
-                // Any campaign with a best time of -1 makes the whole total -1, shown as "--- s",
-                // so a partial sum is never displayed. No campaigns gives "0.00 s".
+                // Any campaign with a best time of -1 makes the whole total -1, shown as "--- u",
+                // so a partial sum is never displayed. No campaigns gives "0.00 u".
                 if (spi.GetCampaign(i).GetBestTime() == -1)
                 {
                     total_b_fuel = -1;
                     break;
                 }
-                // Sums best fuel, not time; e.g. 3.5 and 2.25 show as "5.75 s".
+                // Sums best fuel, not time; e.g. 3.5 and 2.25 show as "5.75 u".
                 total_b_fuel += spi.GetCampaign(i).GetBestFuel();
             }
 
             if (total_b_fuel != -1)
             {
-                tm.text = "" + total_b_fuel.ToString("F") + " s";
+                tm.text = "" + total_b_fuel.ToString("F") + " u";
             }
             else
             {
-                tm.text = "--- s";
+                tm.text = "--- u";
             }
         }
 	}
