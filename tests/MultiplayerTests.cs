@@ -44,11 +44,16 @@ public class MultiplayerTests
         return false;
     }
 
-    static void Host()
+    static void ToLanScene()
     {
         Play.Start();
         Play.Click("MultiplayerButton");
         Play.Click("LANButton", 4);
+    }
+
+    static void Host()
+    {
+        ToLanScene();
         Play.Click("HostButton");
         Assert.True(Network.isServer);
     }
@@ -146,9 +151,7 @@ public class MultiplayerTests
     [Fact]
     public void ABadPortOrARefusedJoinOpensTheFailurePanelAndItsButtonClosesIt()
     {
-        Play.Start();
-        Play.Click("MultiplayerButton");
-        Play.Click("LANButton", 4);
+        ToLanScene();
         Play.Find<UnityEngine.UI.Text>("ServerPortInputText").text = "port";
         Play.Click("HostButton");
         Assert.False(Network.isServer);

@@ -47,6 +47,6 @@ public class ProgressRulesTests
         info.ProceedToNextMission();
         Engine.Run(2);
         Assert.Equal("Win_Screen", Application.loadedLevelName);
-        Assert.EndsWith(" u", GameObject.Find("TotalFuel").GetComponent<TextMesh>().text);
+        Assert.EndsWith(" u", Play.Text("TotalFuel"));
     }
 }
