@@ -113,7 +113,7 @@ public class NetworkRocket : MonoBehaviour
 			}
 			if (Network.isServer) {
 				if (N_Thrust) {
-					thrustVec3 = my_T.up * (thrustFactor * Time.deltaTime);
+					thrustVec3 = my_T.up * ((thrustFactor + 10 * ship_attr_accel) * Time.deltaTime);
 					if (boosting) {
 						thrustVec3 *= boostMult;
 					}
@@ -327,9 +327,11 @@ public class NetworkRocket : MonoBehaviour
 
 	[RPC]
 	public virtual void ToggleBoostOn () {
-		boosting = true;
+		if (Network.isClient)
+			boosting = true;
 		if (Network.isServer) {
 			if (boost_timer < 0.8f*(boost_limit_base + ship_attr_boost_inc*ship_attr_boost)) {
+				boosting = true;
 				networkView.RPC("ToggleBoostOn", RPCMode.Others);
 			}
 		}

@@ -85,8 +85,8 @@ public class Client : MonoBehaviour {
     
     public void QuitMP() {
         DestroyLobby();
-        // Assumes a single connection, the server, at index 0; with no connections it throws.
-        Network.CloseConnection(Network.connections[0], true);
+        // Disconnect also ends a connection that is still being made or already lost.
+        Network.Disconnect();
     }
 
     [RPC]

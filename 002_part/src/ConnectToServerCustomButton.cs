@@ -19,8 +19,8 @@ public class ConnectToServerCustomButton : MonoBehaviour {
         int port_i = 0;
 
         ip_s = GameObject.Find("IPInputText").GetComponent<Text>().text;
-        // int.Parse throws on empty or non-numeric text, so a blank port field aborts here.
-        port_i = int.Parse((GameObject.Find("PortInputText").GetComponent<Text>().text));
+        // Empty or non-numeric text leaves the port at 0.
+        int.TryParse(GameObject.Find("PortInputText").GetComponent<Text>().text, out port_i);
         Debug.Log(ip_s + " : " + port_i);
 
         // A port of 0 is treated as no port, and no attempt is made.

@@ -112,8 +112,8 @@ public class LevelLoader : MonoBehaviour {
     [RPC]
     public void LoadLevel()
     {
-        // The prefix is never incremented, so every load uses the same prefix.
-        int prefix = lastLevelPrefix;
+        // Each load takes the next prefix, so messages left from the previous level are told apart.
+        int prefix = lastLevelPrefix + 1;
 
         // Sending and the message queue stay paused during the load, so no network messages arrive
         // in a half-loaded scene.
@@ -122,12 +122,17 @@ public class LevelLoader : MonoBehaviour {
 
         Network.SetLevelPrefix(prefix);
         Application.LoadLevel(GetLevelLoadName());
+        lastLevelPrefix = prefix;
+    }
 
-        // LoadLevel is deferred until the end of the frame, so this turns messages back on before
-        // the new scene exists.
+    /// <summary>
+    /// LoadLevel is deferred until the end of the frame, so messages are turned back on only once
+    /// the new scene exists.
+    /// </summary>
+    void OnLevelWasLoaded()
+    {
         Network.isMessageQueueRunning = true;
         Network.SetSendingEnabled(0, true);
-        lastLevelPrefix = prefix;
     }
     #endregion
 }

@@ -12,11 +12,12 @@ public class MP_Level : MonoBehaviour
 
 
 	/// <summary>
-	/// Runs on every scene load, so the spawn pool, spawn map and player list are rebuilt here
-	/// rather than carried over from the last round.
+	/// Runs on every scene load, so the spawn pool, spawn map, player list and round state are
+	/// rebuilt here rather than carried over from the last round.
 	/// </summary>
 	void OnLevelWasLoaded () 
 	{
+		gameActive = true;
 		unusedSpawns = new Stack();
 		spawn_Dict = new Dictionary<string, MP_Spawn>();
 		Players = new List<NetworkPlayer>();

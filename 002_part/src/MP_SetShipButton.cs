@@ -22,9 +22,12 @@ public class MP_SetShipButton : MonoBehaviour
 	/// </summary>
 	public void SetShipByInt (int ship1)
 	{
-		// Start may not have run yet when a button fires, so Options is looked up again here.
+		// Start may not have run yet when a button fires, so Options and the Server are looked up
+		// again here.
 		if (GameOptions == null)
 			GameOptions = GameObject.FindWithTag("Options").GetComponent<Options>();
+		if (Server_Script == null)
+			Server_Script = GameObject.FindWithTag("Networking").GetComponent<Server>();
 
 		GameOptions.SetShip1(ship1);
 

@@ -175,6 +175,11 @@ public class Rocket : MonoBehaviour {
 				my_EB.Disable();
 			}
 
+			// The spinning AI fires again when play resumes after a pause turned its guns off.
+			if (!controllable && ai_routine == AI_R_GRDRSPIN && !my_EB.IsEmitEnabled()) {
+				my_EB.Enable();
+			}
+
 			//Check if GravDrive Toggled
 			if (controllable && Input.GetButtonDown("GravDriveToggle1")) {
 				// The drive can start only under 80% usage but can always be switched off.

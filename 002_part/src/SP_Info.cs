@@ -233,7 +233,8 @@ public class SP_Info : MonoBehaviour
 
 	/// <summary>
 	/// Reads fields in exactly the order Save writes them. A missing file leaves the defaults from
-	/// Awake. A shorter file than the current table expects makes the reader throw partway through.
+	/// Awake. A shorter file than the current table expects makes the reader throw partway through;
+	/// the file is closed even then.
 	/// </summary>
 	public void Load()
 	{
@@ -241,7 +242,8 @@ public class SP_Info : MonoBehaviour
 		{
 			FileStream file = File.Open (Application.persistentDataPath + SaveFileName, FileMode.Open);
 			BinaryReader reader = new BinaryReader(file);
-
+			try
+			{
                 // LOAD THE BEST TIME AND FUEL
                 campaignList[0].GetMission(0).SetBestTime(       reader.ReadSingle()    );
                 campaignList[0].GetMission(0).SetBestFuel(      reader.ReadSingle()    );
@@ -260,8 +262,11 @@ public class SP_Info : MonoBehaviour
                     }
 
                 }
-
+			}
+			finally
+			{
             file.Close();
+			}
 		}
     }
 

@@ -145,7 +145,7 @@ public class SelectNetBehavior : MonoBehaviour {
 	public void QuitMPToMainMenu ()
 	{
 		// Client is checked first; when neither role is active, only the select and quit panels
-		// are torn down.
+		// are torn down, and any connection attempt is dropped.
 		if (cli.enabled)
 		{
 			cli.QuitMP ();
@@ -158,6 +158,8 @@ public class SelectNetBehavior : MonoBehaviour {
 		}
 		else
 		{
+			// A connection still being made, with no role enabled yet, is dropped as well.
+			Network.Disconnect();
 			if (Quit_T != null)
 			{
 				Destroy (Quit_T.gameObject);

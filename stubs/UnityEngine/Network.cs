@@ -421,11 +421,11 @@ namespace UnityEngine
             if (m != null) Engine.Guard(() => m.Invoke(v.observed, new object[] { s, info }));
         }
 
-        /// <summary>Handles what arrived, unless the queue is paused or a scene is waiting to load.</summary>
+        /// <summary>Handles what arrived, unless the queue is paused.</summary>
         internal static void Poll()
         {
             while (notices.Count > 0) notices.Dequeue()();
-            while (isMessageQueueRunning && Engine.pendingLevel == null && inbox.TryDequeue(out var item))
+            while (isMessageQueueRunning && inbox.TryDequeue(out var item))
             {
                 Conn c = item.c;
                 if (item.msg == null) { Accepted(c); continue; }
