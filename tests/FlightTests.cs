@@ -140,9 +140,10 @@ public class FlightTests
     }
 
     [Fact]
-    public void EscapePausesAndResumesTheMission()
+    public void EscapePausesAndResumesTheMissionAndASpinningAIShipFiresAgain()
     {
         Rocket r = Launch();
+        r.controllable = false; r.SetAIRoutine(1);
         Assert.Equal(1f, Time.timeScale);
         Play.Key(KeyCode.Escape);
         Assert.Equal(0f, Time.timeScale);
@@ -153,6 +154,7 @@ public class FlightTests
         Play.Key(KeyCode.Escape);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(GameObject.FindWithTag("PauseMenu") == null);
+        Assert.True(r.GetComponent<EmitBullet>().IsEmitEnabled());
     }
 
     [Fact]

@@ -14,9 +14,9 @@ public class MultiplayerTests
         readonly Process p;
         readonly StringBuilder printed = new StringBuilder();
 
-        public Peer(string script, bool stayOpen = false)
+        public Peer(string script, bool stayOpen = false, string args = "")
         {
-            p = new Process { StartInfo = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
+            p = new Process { StartInfo = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\" " + args)
                 { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false } };
             p.StartInfo.Environment["UNITY_PERSISTENT_DATA_PATH"] = Play.DataDir + "-peer";
             p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (printed) printed.AppendLine(e.Data); };
@@ -95,6 +95,44 @@ public class MultiplayerTests
     }
 
     [Fact]
+    public void APeerJoiningDuringAMatchLoadsTheArenaBeforeTheShipsArrive()
+    {
+        Host();
+        StartMatch(1);
+        using (var peer = new Peer(JoinByAddress + "wait 60\n"))
+            Assert.True(RunUntil(() => peer.Printed.Contains("+ opened N_ClassicShip(Clone)")));
+    }
+
+    [Fact]
+    public void TheTypedAddressLobbyIsMadeOnceAndLeavingItBeforeTheServerAnswersDropsTheConnection()
+    {
+        using (var host = new Peer("click MultiplayerButton\nclick LANButton\nwait 5\nclick HostButton\n", true, "--fast"))
+        {
+            Action connect = () =>
+            {
+                Play.Find<UnityEngine.UI.Text>("IPInputText").text = "127.0.0.1";
+                Play.Find<UnityEngine.UI.Text>("PortInputText").text = "25002";
+                Play.Click("CustomConnectButton");
+            };
+            ToLanScene();
+            Assert.True(RunUntil(() => host.Printed.Contains("MyPort: 25002")));
+            connect();
+            Play.Click("ExitButton");
+            host.Say("wait 50\n");
+            Assert.False(RunUntil(() => Network.isClient, 2));
+            Assert.Equal("main_menu", Application.loadedLevelName);
+
+            Play.Click("MultiplayerButton");
+            Play.Click("LANButton", 4);
+            connect();
+            host.Say("wait 100\n");
+            Assert.True(RunUntil(() => Network.isClient));
+            Engine.Run(5);
+            Assert.Single(GameObject.FindObjectsOfType<GameObject>().Where(g => g.name == "ClientLobbyPanel(Clone)"));
+        }
+    }
+
+    [Fact]
     public void APeerJoinsFromTheServerListAndTurnsOnlyItsOwnShip()
     {
         Host();
@@ -138,6 +176,24 @@ public class MultiplayerTests
             peer.Say("wait 20\n");
             Assert.True(RunUntil(() => peer.Printed.Split("== scene: main_menu").Length == 3));
         }
+    }
+
+    [Fact]
+    public void AShipWithMoreAccelerationGainsMoreSpeedFromTheSameThrust()
+    {
+        Host();
+        Func<float> thrusted = () =>
+        {
+            NetworkRocket ship = StartMatch(1)[0];
+            Input.SetButton("Thrust1", true); Engine.Run(20); Input.SetButton("Thrust1", false);
+            return ship.GetRB().velocity.magnitude;
+        };
+        Play.Click("Ship3Button");
+        float slow = thrusted();
+        FlyOutUntilRoundOver();
+        Play.Click("BackToLobbyButton");
+        Play.Click("Ship6Button");
+        Assert.True(thrusted() > slow);
     }
 
     [Fact]
