@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class SelectNetBehavior : MonoBehaviour {
 
-	const int DEFAULT_PORT = 25002;
+	public const int DEFAULT_PORT = 25002;
 	Server ser;
 	Client cli;
 	GameObject my_GO;

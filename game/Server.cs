@@ -1,6 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+/// <summary>
+/// Host side of a match: lists players, runs the lobby, and spawns one ship per connected player
+/// when the networked level loads.
+/// </summary>
 public partial class Server : MonoBehaviour 
 {
 	/// <summary>
@@ -53,7 +57,7 @@ public partial class Server : MonoBehaviour
 	//each client is to receive the messages from the server to update their list of players.
 	private void B_UpdatePlayers ()
 	{
-		System.Collections.Generic.Dictionary<int, MP_Player_Info> MP_PD = new System.Collections.Generic.Dictionary<int, MP_Player_Info>();
+		Dictionary<int, MP_Player_Info> MP_PD = new Dictionary<int, MP_Player_Info>();
 		NetworkPlayerInfo npi;
 
 		PlayerShips.TryGetValue(Network.player.ToString(), out npi);

@@ -233,7 +233,7 @@ public static class Scenes
         var snb = net.With<SelectNetBehavior>(s => s.SelectPanel = select.transform);
         net.AddComponent<Server>().enabled = false;
         net.AddComponent<Client>().enabled = false;
-        var browser = net.AddComponent<Client_1>();
+        var browser = net.AddComponent<ServerBrowser>();
         net.AddComponent<LevelLoader>();
         net.AddComponent<NetworkEscapeQuit>();
 

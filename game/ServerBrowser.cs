@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Server browser client. Polls the master server and lists hosts as buttons.
 /// </summary>
-public class Client_1 : MonoBehaviour {
+public class ServerBrowser : MonoBehaviour {
     private HostData[] allHD;
     private GameObject serverListPanel_GO;
     private GameObject clientLobbyPanel_GO;
