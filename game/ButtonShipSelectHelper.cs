@@ -42,13 +42,11 @@ public class ButtonShipSelectHelper : MonoBehaviour {
 	public void TurnSelectedColor(){
 		gameObject.GetComponent<Image>().color = new Color(252f/255f,85f/255f,12f/255f);
 		//need to reset all other buttons' colors
-		ButtonShipSelectHelper bssh;
-		foreach (ButtonShipSelectHelper thing in FindObjectsOfType(typeof(ButtonShipSelectHelper)))
+		foreach (ButtonShipSelectHelper bssh in FindObjectsOfType(typeof(ButtonShipSelectHelper)))
 		{
-			bssh = (ButtonShipSelectHelper)thing;
 			// my_GO is set in Awake; this comparison skips the clicked button itself.
 			if (bssh.gameObject!=my_GO){ //as long as the target is not the button clicked
-				bssh.GetComponent<ButtonShipSelectHelper>().TurnUnselectedColor();
+				bssh.TurnUnselectedColor();
 				}
 		}
 	}

@@ -25,10 +25,8 @@ public class ClearPersistentData : MonoBehaviour
 	public void ClearData(){
 		PlayerPrefs.DeleteAll ();
 		GameObject.FindWithTag ("SP_Info").GetComponent<SP_Info> ().ClearData ();
-		ButtonShipSelectHelper bssh;
-		foreach (ButtonShipSelectHelper thing in FindObjectsOfType(typeof(ButtonShipSelectHelper)))
+		foreach (ButtonShipSelectHelper bssh in FindObjectsOfType(typeof(ButtonShipSelectHelper)))
 		{
-			bssh = (ButtonShipSelectHelper)thing;
 			bssh.ColorBySelection();
 		}
 	}

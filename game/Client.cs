@@ -29,8 +29,7 @@ public class Client : MonoBehaviour {
     }
 
     public NetworkConnectionError ConnectTo(string ip_s, int port_i) {
-        NetworkConnectionError error = Network.Connect(ip_s, port_i);
-        return error;
+        return Network.Connect(ip_s, port_i);
     }
 
     public void OnConnectedToServer()

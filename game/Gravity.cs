@@ -91,7 +91,7 @@ public class Gravity : MonoBehaviour {
 		Rocket rocket; 
 		List<Rocket> temp = new List<Rocket>();
 		foreach (GameObject thisShip in GameObject.FindGameObjectsWithTag("Ship")) {
-			rocket = thisShip.GetComponent<Rocket>() as Rocket ;
+			rocket = thisShip.GetComponent<Rocket>();
 			if (rocket != null) {
 				temp.Add(rocket);}
 		}
@@ -105,7 +105,7 @@ public class Gravity : MonoBehaviour {
 		Rigidbody2D rb;
 		List<Rigidbody2D> temp = new List<Rigidbody2D> ();
 		foreach (GameObject thisObj in GameObject.FindGameObjectsWithTag("Planet")) {
-			rb = thisObj.GetComponent<Rigidbody2D>() as Rigidbody2D;
+			rb = thisObj.GetComponent<Rigidbody2D>();
 			if (rb != null) {temp.Add (rb);}
 		}
 		Planets = temp;
@@ -115,7 +115,7 @@ public class Gravity : MonoBehaviour {
 		Rigidbody2D rb;
 		List<Rigidbody2D> temp = new List<Rigidbody2D> ();
 		foreach (GameObject thisObj in GameObject.FindGameObjectsWithTag("Projectile")) {
-			rb = thisObj.GetComponent<Rigidbody2D>() as Rigidbody2D;
+			rb = thisObj.GetComponent<Rigidbody2D>();
 			if (rb != null) {temp.Add (rb);}
 		}
 		Projectiles = temp;

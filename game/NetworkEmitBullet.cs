@@ -27,9 +27,9 @@ public class NetworkEmitBullet : MonoBehaviour {
     public virtual void Start() {
         my_GO = gameObject;
         my_T = transform;
-        my_RB = my_GO.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
-        my_AS = my_GO.GetComponent(typeof(AudioSource)) as AudioSource;
-        Grav = GameObject.FindWithTag("Gravity").GetComponent(typeof(NetworkGravity)) as NetworkGravity;
+        my_RB = my_GO.GetComponent<Rigidbody2D>();
+        my_AS = my_GO.GetComponent<AudioSource>();
+        Grav = GameObject.FindWithTag("Gravity").GetComponent<NetworkGravity>();
         emitEnabled = false;
     }
 
@@ -58,25 +58,22 @@ public class NetworkEmitBullet : MonoBehaviour {
     public virtual void EmitBullet() {
         // Runs only on the server; an RPC arriving at a client does nothing.
         if (Network.isServer) {
-            float newSize;
-            newSize = bSize_mod;
-
             // bSize_mod picks the prefab by exact match on 1 to 5; any other value, including the
             // default 0 or a fraction like 2.5, falls back to size 1.
-            if (newSize == 1)
+            if (bSize_mod == 1)
                 LastBullet = Network.Instantiate(Resources.Load("Prefabs/Networked/N_Bullet_1"), my_T.position + (my_T.up * bulletOffset.y) + (my_T.right * bulletOffset.x) + (my_T.forward * bulletOffset.z), my_T.rotation, 0) as GameObject;
-            else if (newSize == 2)
+            else if (bSize_mod == 2)
                 LastBullet = Network.Instantiate(Resources.Load("Prefabs/Networked/N_Bullet_2"), my_T.position + (my_T.up * bulletOffset.y) + (my_T.right * bulletOffset.x) + (my_T.forward * bulletOffset.z), my_T.rotation, 0) as GameObject;
-            else if (newSize == 3)
+            else if (bSize_mod == 3)
                 LastBullet = Network.Instantiate(Resources.Load("Prefabs/Networked/N_Bullet_3"), my_T.position + (my_T.up * bulletOffset.y) + (my_T.right * bulletOffset.x) + (my_T.forward * bulletOffset.z), my_T.rotation, 0) as GameObject;
-            else if (newSize == 4)
+            else if (bSize_mod == 4)
                 LastBullet = Network.Instantiate(Resources.Load("Prefabs/Networked/N_Bullet_4"), my_T.position + (my_T.up * bulletOffset.y) + (my_T.right * bulletOffset.x) + (my_T.forward * bulletOffset.z), my_T.rotation, 0) as GameObject;
-            else if (newSize == 5)
+            else if (bSize_mod == 5)
                 LastBullet = Network.Instantiate(Resources.Load("Prefabs/Networked/N_Bullet_5"), my_T.position + (my_T.up * bulletOffset.y) + (my_T.right * bulletOffset.x) + (my_T.forward * bulletOffset.z), my_T.rotation, 0) as GameObject;
             else
                 LastBullet = Network.Instantiate(Resources.Load("Prefabs/Networked/N_Bullet_1"), my_T.position + (my_T.up * bulletOffset.y) + (my_T.right * bulletOffset.x) + (my_T.forward * bulletOffset.z), my_T.rotation, 0) as GameObject;
             
-            LastBullet_RB = LastBullet.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
+            LastBullet_RB = LastBullet.GetComponent<Rigidbody2D>();
 
             // Bullet inherits the ship's velocity plus muzzle speed; with bulletSpeed 10,
             // bSpeed_mod 2 and bSpeed_inc 0.5 it leaves at 11 units/s relative to the ship.

@@ -24,9 +24,9 @@ public class NetworkEmitSmoke : MonoBehaviour {
     public virtual void Start() {
         my_GO = gameObject;
         my_T = transform;
-        my_RB = my_GO.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
-        my_R = my_GO.GetComponent(typeof(NetworkRocket)) as NetworkRocket;
-        my_AS = my_GO.GetComponent(typeof(AudioSource)) as AudioSource;
+        my_RB = my_GO.GetComponent<Rigidbody2D>();
+        my_R = my_GO.GetComponent<NetworkRocket>();
+        my_AS = my_GO.GetComponent<AudioSource>();
         emitEnabled = false;
         emitGravSmokeEnabled = false;
     }//end Start
@@ -93,7 +93,7 @@ public class NetworkEmitSmoke : MonoBehaviour {
         // Smoke is local only, not networked, and smokeOffset is in world space, so it does not
         // rotate with the ship.
         LastSmoke = Instantiate(Resources.Load("Prefabs/General/Smoke"), my_T.position + smokeOffset, my_T.rotation) as GameObject;
-        LastSmoke_RB = LastSmoke.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
+        LastSmoke_RB = LastSmoke.GetComponent<Rigidbody2D>();
 
         LastSmoke_RB.velocity = my_RB.velocity - (Vector2)(my_T.up * smokeSpeed * speed);
 

@@ -87,7 +87,7 @@ public class NetworkGravity : MonoBehaviour {
         NetworkRocket temp = null;
         UnityScript.Lang.Array tempArray = new UnityScript.Lang.Array();
         foreach (var ship in GameObject.FindGameObjectsWithTag("Ship")) {
-            temp = ship.GetComponent(typeof(NetworkRocket)) as NetworkRocket;
+            temp = ship.GetComponent<NetworkRocket>();
             if (temp != null)
                 tempArray.Push(temp);
         }//end for each object in the scene
@@ -100,7 +100,7 @@ public class NetworkGravity : MonoBehaviour {
         Rigidbody2D temp = null;
         UnityScript.Lang.Array tempArray = new UnityScript.Lang.Array();
         foreach (var planet in GameObject.FindGameObjectsWithTag("Planet")) {
-            temp = planet.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
+            temp = planet.GetComponent<Rigidbody2D>();
             if (temp != null)
                 tempArray.Push(temp);
         }//end for each object in the scene
@@ -111,7 +111,7 @@ public class NetworkGravity : MonoBehaviour {
         Rigidbody2D temp = null;
         UnityScript.Lang.Array tempArray = new UnityScript.Lang.Array();
         foreach (var projectile in GameObject.FindGameObjectsWithTag("Projectile")) {
-            temp = projectile.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
+            temp = projectile.GetComponent<Rigidbody2D>();
             if (temp != null)
                 tempArray.Push(temp);
         }//end for each object in the scene

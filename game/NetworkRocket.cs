@@ -50,12 +50,12 @@ public class NetworkRocket : MonoBehaviour
 	{
 		my_GO = gameObject;
 		my_T = transform;
-		my_RB = (Rigidbody2D)my_GO.GetComponent(typeof(Rigidbody2D));
-		my_ES = (NetworkEmitSmoke)my_GO.GetComponent(typeof(NetworkEmitSmoke));
-		my_EB = (NetworkEmitBullet)my_GO.GetComponent(typeof(NetworkEmitBullet));
-		my_AS = (AudioSource)my_GO.GetComponent(typeof(AudioSource));
-		my_Ship = (Ship)my_GO.GetComponent(typeof(Ship));
-		my_SR = (SpriteRenderer)my_GO.GetComponent(typeof(SpriteRenderer));
+		my_RB = my_GO.GetComponent<Rigidbody2D>();
+		my_ES = my_GO.GetComponent<NetworkEmitSmoke>();
+		my_EB = my_GO.GetComponent<NetworkEmitBullet>();
+		my_AS = my_GO.GetComponent<AudioSource>();
+		my_Ship = my_GO.GetComponent<Ship>();
+		my_SR = my_GO.GetComponent<SpriteRenderer>();
 	}
 	
 	// Update is called once per frame
@@ -278,12 +278,12 @@ public class NetworkRocket : MonoBehaviour
 	public virtual void ClaimAsMyShip() {
 			client_isMine = true;
 			my_EB.ClaimAsMyShipEB();
-			((TextMesh)my_T.GetComponentInChildren(typeof(TextMesh))).color = new Color(0.18039216f, 0.49411765f, 0.30588236f);
+			my_T.GetComponentInChildren<TextMesh>().color = new Color(0.18039216f, 0.49411765f, 0.30588236f);
 	}
 
 	[RPC]
 	public virtual void SetID(string s) {
-			((TextMesh)my_T.GetComponentInChildren(typeof(TextMesh))).text = s;		
+			my_T.GetComponentInChildren<TextMesh>().text = s;		
 	}
 
 	[RPC]
@@ -404,8 +404,7 @@ public class NetworkRocket : MonoBehaviour
 	}
 
 	private void SetCPath(Vector2[] val) {
-		    PolygonCollider2D NPolyColl = ((PolygonCollider2D)my_GO.GetComponent(typeof(PolygonCollider2D)));
-			NPolyColl.SetPath(0, val);
+		my_GO.GetComponent<PolygonCollider2D>().SetPath(0, val);
 	}
 	
 	private void SetGibPath(string val) {
@@ -426,7 +425,7 @@ public class NetworkRocket : MonoBehaviour
 	public virtual void SetExploded() {
 		exploded = true;
 		my_SR.enabled = false;
-		((PolygonCollider2D)gameObject.GetComponent("PolygonCollider2D")).enabled = false;
+		gameObject.GetComponent<PolygonCollider2D>().enabled = false;
 		my_AS.Stop();
 		my_AS.PlayOneShot(SoundExplode);
 	}
@@ -438,7 +437,7 @@ public class NetworkRocket : MonoBehaviour
 				gibs_instance = Network.Instantiate (Resources.Load(ship_attr_gib_path), transform.position, transform.rotation, 0) as GameObject;
 
 				for (int i=0; i<gibs_instance.transform.childCount; i++)
-				((Rigidbody2D)((Transform)gibs_instance.transform.GetChild(i).transform).GetComponent("Rigidbody2D")).velocity = my_RB.velocity;
+				gibs_instance.transform.GetChild(i).GetComponent<Rigidbody2D>().velocity = my_RB.velocity;
 				
 				exploded = true;
 				networkView.RPC("SetExploded", RPCMode.Others);
@@ -447,7 +446,7 @@ public class NetworkRocket : MonoBehaviour
 
 				my_AS.Stop();
 				my_SR.enabled = false;
-				((PolygonCollider2D)gameObject.GetComponent("PolygonCollider2D")).enabled = false;
+				gameObject.GetComponent<PolygonCollider2D>().enabled = false;
 				my_AS.PlayOneShot(SoundExplode);
 			}
 		}

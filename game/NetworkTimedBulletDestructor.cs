@@ -12,7 +12,7 @@ public class NetworkTimedBulletDestructor : MonoBehaviour
 	// Use this for initialization
 	public virtual void Start ()
 	{
-		Grav = (NetworkGravity)((GameObject)GameObject.FindWithTag("Gravity")).GetComponent(typeof(NetworkGravity));
+		Grav = GameObject.FindWithTag("Gravity").GetComponent<NetworkGravity>();
 	}
 	
 	public virtual void Awake()

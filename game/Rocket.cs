@@ -313,7 +313,7 @@ public class Rocket : MonoBehaviour {
 			//Copy RB Velocity
 			for ( int i = 0; i < gibs.transform.childCount; i++ ) {
 				// Gibs inherit the ship's velocity so the debris keeps moving with it.
-				gibs.transform.GetChild(i).transform.GetComponent<Rigidbody2D>().velocity = my_RB.velocity;
+				gibs.transform.GetChild(i).GetComponent<Rigidbody2D>().velocity = my_RB.velocity;
 			}
 
 			exploded	= true;

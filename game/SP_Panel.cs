@@ -69,20 +69,17 @@ public class SP_Panel : MonoBehaviour {
         //UPDATE THE AVAILABLE CAMPAIGN BUTTONS, CHANGE THE COLOR OF THE SELECTED BUTTON
 
 
-        SelectCampaignButtonSetup temp;
-        foreach (SelectCampaignButtonSetup obj in FindObjectsOfType (typeof(SelectCampaignButtonSetup)))
+        foreach (SelectCampaignButtonSetup button in FindObjectsOfType (typeof(SelectCampaignButtonSetup)))
         {
-            temp = (SelectCampaignButtonSetup) obj;
-
             // Disabled (locked) buttons keep their disabled color and are not recolored as
             // unselected.
-            if(temp.campaignIndex == index)
+            if(button.campaignIndex == index)
             {
-                temp.GetComponent<ButtonColorHelper>().TurnSelectedColor();
+                button.GetComponent<ButtonColorHelper>().TurnSelectedColor();
             }
-            else if(!temp.GetComponent<ButtonColorHelper>().IsDisabled())
+            else if(!button.GetComponent<ButtonColorHelper>().IsDisabled())
             {
-                temp.GetComponent<ButtonColorHelper>().TurnUnselectedColor();
+                button.GetComponent<ButtonColorHelper>().TurnUnselectedColor();
             }
 
         }
@@ -167,18 +164,15 @@ public class SP_Panel : MonoBehaviour {
         //UPDATE THE AVAILABLE MISSION BUTTONS, CHANGE THE COLOR OF THE SELECTED BUTTON
 
 
-        SelectMissionButtonSetup temp;
-        foreach (SelectMissionButtonSetup obj in FindObjectsOfType (typeof(SelectMissionButtonSetup)))
+        foreach (SelectMissionButtonSetup button in FindObjectsOfType (typeof(SelectMissionButtonSetup)))
         {
-            temp = (SelectMissionButtonSetup) obj;
-
-            if(temp.missionIndex == index)
+            if(button.missionIndex == index)
             {
-                temp.GetComponent<ButtonColorHelper>().TurnSelectedColor();
+                button.GetComponent<ButtonColorHelper>().TurnSelectedColor();
             }
-            else if(!temp.GetComponent<ButtonColorHelper>().IsDisabled())
+            else if(!button.GetComponent<ButtonColorHelper>().IsDisabled())
             {
-                temp.GetComponent<ButtonColorHelper>().TurnUnselectedColor();
+                button.GetComponent<ButtonColorHelper>().TurnUnselectedColor();
             }
         }
     }

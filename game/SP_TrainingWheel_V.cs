@@ -16,7 +16,7 @@ public class SP_TrainingWheel_V : MonoBehaviour
     void Start()
     {
         Vel_V2 = Vector2.zero;
-        my_RB = (Rigidbody2D) transform.parent.GetComponent<Rigidbody2D>();
+        my_RB = transform.parent.GetComponent<Rigidbody2D>();
         my_T = transform;
         my_SR = gameObject.GetComponent<SpriteRenderer>();
 

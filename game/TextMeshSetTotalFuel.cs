@@ -27,7 +27,7 @@ public class TextMeshSetTotalFuel : MonoBehaviour {
 
             if (total_b_fuel != -1)
             {
-                tm.text = "" + total_b_fuel.ToString("F") + " u";
+                tm.text = total_b_fuel.ToString("F") + " u";
             }
             else
             {

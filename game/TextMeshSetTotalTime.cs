@@ -27,7 +27,7 @@ public class TextMeshSetTotalTime : MonoBehaviour {
             
             if (total_b_time != -1)
             {
-                tm.text = "" + total_b_time.ToString("F") + " s";
+                tm.text = total_b_time.ToString("F") + " s";
             }
             else
             {

@@ -120,11 +120,6 @@ namespace UnityEngine
             foreach (Component c in components) if (t.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
-        public Component GetComponent(string typeName)
-        {
-            foreach (Component c in components) if (c.GetType().Name == typeName && !c.destroyed) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
         public Component GetComponentInChildren(Type t)
@@ -194,11 +189,8 @@ namespace UnityEngine
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public NetworkView networkView { get { return go.GetComponent<NetworkView>(); } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return go.GetComponent(t); }
-        public Component GetComponent(string t) { return go.GetComponent(t); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public void SendMessage(string m) { go.SendMessage(m); }
         public void SendMessage(string m, object v) { go.SendMessage(m, v); }
