@@ -51,8 +51,8 @@ public class TurretArm : MonoBehaviour {
         {
             // Cast from the turret toward the ship; the player counts as seen only if the first
             // collider hit is tagged "Ship", so walls block the view.
-            RaycastHit2D r2d2 = Physics2D.Raycast(transform.position, new Vector3(PlayerShip_T.position.x, PlayerShip_T.position.y, 0) - new Vector3(my_T.position.x, my_T.position.y, 0));
-            if (r2d2.transform != null && r2d2.transform.tag == "Ship")
+            RaycastHit2D hit = Physics2D.Raycast(transform.position, new Vector3(PlayerShip_T.position.x, PlayerShip_T.position.y, 0) - new Vector3(my_T.position.x, my_T.position.y, 0));
+            if (hit.transform != null && hit.transform.tag == "Ship")
             {
                 return true;
             }
