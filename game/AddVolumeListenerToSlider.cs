@@ -6,10 +6,6 @@ using UnityEngine.UI;
 /// </summary>
 public class AddVolumeListenerToSlider : MonoBehaviour {
 
-	public AddVolumeListenerToSlider()
-	{
-	}
-
 	// Use this for initialization
 	void Start () {
 

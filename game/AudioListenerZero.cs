@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class AudioListenerZero : MonoBehaviour {
 
-	public AudioListenerZero()
-	{
-	}
-
 	/// <summary>
 	/// Mutes all audio globally as soon as this object starts in a scene.
 	/// </summary>

@@ -8,9 +8,6 @@ public class ButtonColorHelper : MonoBehaviour {
 
 	bool isDisabled=false;
 
-	public ButtonColorHelper()
-	{
-	}
 	// Use this for initialization
 	void Start (){
 	}

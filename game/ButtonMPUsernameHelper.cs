@@ -5,10 +5,6 @@ public class ButtonMPUsernameHelper : MonoBehaviour {
 
 	private Options opts;
 
-	public ButtonMPUsernameHelper()
-	{
-	}
-
 	// Use this for initialization
 	void Start () {
 		// Needs an object tagged "Options" in the scene, which Init creates if missing.

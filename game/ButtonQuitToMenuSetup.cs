@@ -4,10 +4,6 @@ using UnityEngine.Events;
 
 public class ButtonQuitToMenuSetup : MonoBehaviour {
 	
-	public ButtonQuitToMenuSetup()
-	{
-	}
-
 	/// <summary>
 	/// Hooks the click in Awake so the listener exists before any click can arrive.
 	/// </summary>

@@ -4,10 +4,6 @@ using UnityEngine.Events;
 
 public class ButtonRetrySetup : MonoBehaviour {
 
-	public ButtonRetrySetup()
-	{
-	}
-
 	void Awake ()
 	{
 		GetComponent<Button> ().onClick.AddListener (

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ButtonShipSelectDefaultSelected : MonoBehaviour {
 	
-	public ButtonShipSelectDefaultSelected()
-	{
-	}
-
 	// Use this for initialization
 	void Start () {
 		// Runs in Start, after every button's Awake has set its own object reference, so the reset

@@ -9,9 +9,6 @@ public class ButtonShipSelectHelper : MonoBehaviour {
 	/// </summary>
 	public int ShipIndex = 1;
 
-	public ButtonShipSelectHelper()
-	{
-	}
 	// Use this for initialization
 	void Awake (){
 		my_GO = gameObject;

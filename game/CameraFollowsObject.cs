@@ -7,10 +7,6 @@ public class CameraFollowsObject : MonoBehaviour {
 	/// </summary>
 	Transform my_T; //pulled from the GameObject by reference in start
 
-	public CameraFollowsObject()
-	{
-	}
-
 	// Use this for initialization
 	void Start () 
 	{ my_T = transform; }

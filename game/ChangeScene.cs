@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ChangeScene : MonoBehaviour {
 
-	public ChangeScene()
-	{
-	}
-
 	// Use this for initialization
 	void Start () {
 	

@@ -3,11 +3,6 @@ using UnityEngine;
 public class ClearPersistentData : MonoBehaviour
 {
 
-	public ClearPersistentData()
-	{
-		
-	}
-	
 	// Use this for initialization
 	void Start () {
 	

@@ -12,10 +12,6 @@ public class CustomizeShipPanel : MonoBehaviour {
 	public Text gravDrValueText;
 	public Image shipImage;
 	
-	public CustomizeShipPanel()
-	{
-	}
-	
 	// Use this for initialization
 	void Start (){
 		// Needs a Ship component on this same object, used to read stat values.

@@ -36,9 +36,6 @@ public class EmitBullet : MonoBehaviour {
 	Rigidbody2D my_RB; //get its veloctity to add to bullets' velocity
 	AudioSource my_AS;
 
-	public EmitBullet()
-	{
-	}
 	// Use this for initialization
 	void Start () {
 		my_GO = gameObject;

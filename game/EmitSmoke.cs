@@ -33,10 +33,6 @@ public class EmitSmoke : MonoBehaviour {
 	Rocket my_R; //get within of boost, required for emit smoke
 	AudioSource my_AS; //audio source required for when emit enabled
 
-	public EmitSmoke()
-	{
-	}
-
 	void Awake () {
 		my_GO = gameObject;
 		my_T = transform;

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class EscapeGameOptions : MonoBehaviour {
 	
-	public EscapeGameOptions()
-	{
-	}
-	
 	// Use this for initialization
 	void Start () {
 		

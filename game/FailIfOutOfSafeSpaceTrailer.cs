@@ -7,10 +7,6 @@ public class FailIfOutOfSafeSpaceTrailer : MonoBehaviour {
 	/// </summary>
 	bool inSafeZone = true; //same bool concept as failIfOutOfSafeSpace just a different response
 	
-	public FailIfOutOfSafeSpaceTrailer()
-	{
-	}
-
 	// Use this for initialization
 	void Start () {
 	}

@@ -18,10 +18,6 @@ public class Gravity : MonoBehaviour {
 	bool [] needProjectileUpdate = new bool[2]; //two positions - first means we need to updated ProjectileList, second means we made the update
 	bool [] needShipUpdate= new bool[2]; //same deal, can be used when ship comes back from drone mode
 
-	public Gravity()
-	{
-	}
-
 	void Awake()
 	{
 		// Builds the lists in Awake so the first Update never walks a null list.

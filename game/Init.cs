@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class Init : MonoBehaviour {
 
-	public Init()
-	{
-	}
-
 	/// <summary>
 	/// Each persistent prefab is created only when its tag is missing, so coming back to this scene
 	/// makes no duplicates.

@@ -4,10 +4,6 @@ public class KickToSPMP: MonoBehaviour {
 	
 	Options opts;
 	
-	public KickToSPMP()
-	{
-	}
-	
 	// Use this for initialization
 	void Start () {
 		opts = GameObject.FindWithTag ("Options").GetComponent<Options>();

@@ -9,10 +9,6 @@ public class LevelHUDMenuMP : MonoBehaviour {
 	public Slider Boost_t;
 	Rocket r;
 
-	public LevelHUDMenuMP()
-	{
-	}
-
 	void Start () {
 		r = GameObject.FindWithTag ("Ship").GetComponent<Rocket> ();
 	}

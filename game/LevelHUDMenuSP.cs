@@ -11,10 +11,6 @@ public class LevelHUDMenuSP : MonoBehaviour {
 	Rocket r;
 	PortalMissionSuccess pms;
 
-	public LevelHUDMenuSP()
-	{
-	}
-
 	/// <summary>
 	/// Needs objects tagged "Ship" and "WinTrigger" in the level.
 	/// </summary>

@@ -8,10 +8,6 @@ public class LevelMenus : MonoBehaviour {
 	bool MissionBegan = false;
 	bool MissionActive = true;
 
-	public LevelMenus()
-	{
-	}
-
 	void Awake () {
 		// The level opens frozen, behind the description menu, until BeginMission.
 		Time.timeScale = 0f; //pause the physics engine until they choose to begin
