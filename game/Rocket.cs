@@ -140,7 +140,7 @@ public class Rocket : MonoBehaviour {
 					if (IsBoosting ()) {
 						// Fuel meter counts 45 units per second of thrust, 67.5 units while
 						// boosting.
-						TotalFuelTimer += Time.deltaTime * 45.0f * 1.5f;
+						TotalFuelTimer += Time.deltaTime * 45.0f * boostMult;
 					} else {
 						TotalFuelTimer += Time.deltaTime * 45.0f * 1.0f;
 					}
