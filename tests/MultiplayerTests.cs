@@ -139,7 +139,7 @@ public class MultiplayerTests
         using (var peer = new Peer("click MultiplayerButton\nclick LANButton\nclick BrowseServersButton\nwait 100\nclick RefreshServersButton\nwait 5\nclick ConnectToServerButton(Clone)\n", true))
         {
             Assert.True(RunUntil(() => Play.Text("PlayerList").Contains("CPT Rocket Pilot\nNUM 1")));
-            Assert.Contains("ConnectToServerButton(Clone)/Text: Test Server 1 / 4 [127.0.0.1:25002 ]", peer.Printed);
+            Assert.True(RunUntil(() => peer.Printed.Contains("ConnectToServerButton(Clone)/Text: Test Server 1 / 4 [127.0.0.1:25002 ]")));
             NetworkRocket[] ships = StartMatch(2);
             NetworkRocket mine = ships.Single(s => s.isMine()), theirs = ships.Single(s => !s.isMine());
             float myTurn = mine.GetRB().rotation, theirTurn = theirs.GetRB().rotation;
