@@ -128,7 +128,7 @@ public class MultiplayerTests
             host.Say("wait 100\n");
             Assert.True(RunUntil(() => Network.isClient));
             Engine.Run(5);
-            Assert.Single(GameObject.FindObjectsOfType<GameObject>().Where(g => g.name == "ClientLobbyPanel(Clone)"));
+            Assert.Single(GameObject.FindObjectsOfType<GameObject>(), g => g.name == "ClientLobbyPanel(Clone)");
         }
     }
 
